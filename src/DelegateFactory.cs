@@ -1,0 +1,70 @@
+public partial class DelegateFactory
+{
+    private static DG.Tweening.TweenCallback tweenCallback;
+    private static DG.Tweening.Core.DOGetter<System.Single> floatGetter;
+    private static DG.Tweening.Core.DOSetter<System.Single> floatSetter;
+    private static DG.Tweening.Core.DOGetter<System.Double> doubleGetter;
+    private static DG.Tweening.Core.DOSetter<System.Double> doubleSetter;
+    private static DG.Tweening.Core.DOGetter<System.Int32> intGetter;
+    private static DG.Tweening.Core.DOSetter<System.Int32> intSetter;
+    private static DG.Tweening.Core.DOGetter<System.UInt32> uintGetter;
+    private static DG.Tweening.Core.DOSetter<System.UInt32> uintSetter;
+    private static DG.Tweening.Core.DOGetter<System.Int64> longGetter;
+    private static DG.Tweening.Core.DOSetter<System.Int64> longSetter;
+    private static DG.Tweening.Core.DOGetter<System.UInt64> ulongGetter;
+    private static DG.Tweening.Core.DOSetter<System.UInt64> ulongSetter;
+    private static DG.Tweening.Core.DOGetter<System.String> stringGetter;
+    private static DG.Tweening.Core.DOSetter<System.String> stringSetter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.Vector2> vector2Getter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.Vector2> vector2Setter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.Vector3> vector3Getter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.Vector3> vector3Setter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.Vector4> vector4Getter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.Vector4> vector4Setter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.Quaternion> quaternionGetter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.Quaternion> quaternionSetter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.Color> colorGetter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.Color> colorSetter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.Rect> rectGetter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.Rect> rectSetter;
+    private static DG.Tweening.Core.DOGetter<UnityEngine.RectOffset> rectOffsetGetter;
+    private static DG.Tweening.Core.DOSetter<UnityEngine.RectOffset> rectOffsetSetter;
+    private static UnityEngine.RectTransform.ReapplyDrivenProperties reapplyDrivenProperties;
+    private static UnityEngine.Camera.CameraCallback cameraCallback;
+    private static UnityEngine.AudioClip.PCMReaderCallback pcmReaderCallback;
+    private static UnityEngine.AudioClip.PCMSetPositionCallback pcmSetPositionCallback;
+    private static UnityEngine.Events.UnityAction unityAction;
+    private static System.Action<UnityEngine.AsyncOperation> asyncOperationAction;
+    private static UnityEngine.Font.FontTextureRebuildCallback fontTextureRebuildCallback;
+    private static System.Action<UnityEngine.Font> fontAction;
+    private static Callback callback;
+    private static System.Action action;
+    private static EventTriggerListener.VoidDelegate voidDelegate;
+    private static EventTriggerListener.VectorDelegate vectorDelegate;
+    private static System.Action<NotiData> notiDataAction;
+    private static System.Action<UnityEngine.Object[]> objectArrayAction;
+    private static Gesture.EventHandler gestureEventHandler;
+    private static UnityEngine.UI.InputField.OnValidateInput onValidateInput;
+    private static UnityEngine.Canvas.WillRenderCanvases willRenderCanvases;
+    private static EmojiText.VoidOnHrefClick hrefClick;
+    private static cn.sharesdk.unity3d.ShareSDK.EventHandler shareEventHandler;
+    private static UnityEngine.Application.LowMemoryCallback lowMemoryCallback;
+    private static UnityEngine.Application.AdvertisingIdentifierCallback advertisingIdentifierCallback;
+    private static UnityEngine.Application.LogCallback logCallback;
+    private static TencentMobileGaming.QAVEnterRoomComplete enterRoomComplete;
+    private static TencentMobileGaming.QAVExitRoomComplete exitRoomComplete;
+    private static TencentMobileGaming.QAVRoomDisconnect roomDisconnect;
+    private static TencentMobileGaming.QAVEndpointsUpdateInfo endpointsUpdateInfo;
+    private static TencentMobileGaming.QAVOnRoomTypeChangedEvent roomTypeChanged;
+    private static TencentMobileGaming.QAVAudioRouteChangeCallback audioRouteChange;
+    private static TencentMobileGaming.QAVRecordFileCompleteCallback recordFileComplete;
+    private static TencentMobileGaming.QAVUploadFileCompleteCallback uploadFileComplete;
+    private static TencentMobileGaming.QAVDownloadFileCompleteCallback downloadFileComplete;
+    private static TencentMobileGaming.QAVPlayFileCompleteCallback playFileComplete;
+    private static TencentMobileGaming.QAVSpeechToTextCallback speechToText;
+
+    public static void Init()
+    {
+        Register();
+    }
+}
