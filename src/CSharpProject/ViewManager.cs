@@ -105,7 +105,7 @@ namespace CSharpProject
             _Ins.OpenView<T>(viewType, control, null);
         }
 
-        public static void Open<T>(ViewType viewType, object data) where T : ViewBase
+        public static void Open<T>(ViewType viewType, object data = null) where T : ViewBase
         {
             _Ins.OpenView<T>(viewType, null, data);
         }

@@ -12,7 +12,7 @@ using LitJson;
 using LuaFramework.Common;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
     
 namespace LuaFramework
 {

@@ -30,9 +30,18 @@ namespace LuaFramework
             LuaBinder.Bind(lua);
             DelegateFactory.Init();
             LuaCoroutine.Register(lua, this);
+            if (AppConst.DebugMode)
+            {
+                m_Watcher.Path = AppConst.FrameworkRoot + "/Lua";
+                m_Watcher.Filter = "*.lua";
+                m_Watcher.IncludeSubdirectories = true;
+                m_Watcher.Changed += OnChanged;
+                m_Watcher.EnableRaisingEvents = true;
+            }
         }
         void Update()
         {
+            if (m_bHaveChange) UpdateChangeLuaFile();
         }
         public override void LaunchInitialize()
         {
@@ -213,6 +222,7 @@ namespace LuaFramework
 
         void OnDestroy()
         {
+            m_Watcher.Dispose();
             if (loop != null)
             {
                 loop.Destroy();

@@ -1,0 +1,4 @@
+-- Entry script: LuaManager runs this file and then Main().
+function Main()
+    print("Main: Lua started")
+end
