@@ -23,7 +23,7 @@ public static class Un7zip
             {
                 Interlocked.Add(ref totalFiles[0], archive.Entries.Count(e => !e.IsDirectory));
                 Directory.CreateDirectory(dirPath);
-                string root = Path.GetFullPath(dirPath) + Path.DirectorySeparatorChar;
+                string root = Path.GetFullPath(dirPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 using (IReader reader = archive.ExtractAllEntries())
                 {
                     while (reader.MoveToNextEntry())

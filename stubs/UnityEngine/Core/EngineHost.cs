@@ -37,7 +37,7 @@ namespace UnityEngine
         public static string AppIdentifier { get; set; } = "com.sybebex.zsms3";
 
         /// <summary>Real milliseconds RunFor/RunUntil wait per frame, so that threads and downloads get time.</summary>
-        public static int FrameSleepMs { get; set; } = 10;
+        private const int FrameSleepMs = 10;
 
         /// <summary>Every Application.OpenURL call, in order.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
@@ -131,7 +131,7 @@ namespace UnityEngine
             while (Time.time < end - 1e-4f)
             {
                 RunFrame();
-                if (FrameSleepMs > 0) Thread.Sleep(FrameSleepMs);
+                Thread.Sleep(FrameSleepMs);
             }
         }
 
@@ -143,7 +143,7 @@ namespace UnityEngine
             {
                 if (Time.time >= end) return false;
                 RunFrame();
-                if (FrameSleepMs > 0) Thread.Sleep(FrameSleepMs);
+                Thread.Sleep(FrameSleepMs);
             }
             return true;
         }

@@ -1,44 +1,48 @@
 -- The Lua game: GameManager calls Game.OnInitOK, which hands this table to ProjectManager;
 -- ProjectManager, FingerManager, MonoActor and GameLogger then call its handlers.
 Game = Game or {}
+Game.calls = Game.calls or {}   -- per handler: how often it ran and what it got last
 
-local function describe(gesture)
-    if gesture == nil then return "nil" end
-    return tostring(gesture)
+local function got(name, ...)
+    local c = Game.calls[name] or { count = 0 }
+    c.count, c.args = c.count + 1, table.pack(...)
+    Game.calls[name] = c
+    print("Game." .. name, ...)
 end
 
 function Game.OnPreUpdateLua(chunk)
-    print("Game.OnPreUpdateLua: " .. #chunk .. " bytes")
-    local f, err = load(chunk, "PreLua")
-    if f then f() else print("Game.OnPreUpdateLua error: " .. err) end
+    got("OnPreUpdateLua", #chunk .. " bytes")
+    local f, err = load(chunk, "=PreLua")
+    if f then f() else print("Game.OnPreUpdateLua: " .. err) end
 end
 
 function Game.OnInitOK(isExtractResource, isMatchVersion, isUpdateApp, isRedoLua)
-    print("Game.OnInitOK", isExtractResource, isMatchVersion, isUpdateApp, isRedoLua)
+    got("OnInitOK", isExtractResource, isMatchVersion, isUpdateApp, isRedoLua)
     Game.inited = true
     ProjectManager.Instance:GameInitOK(Game)
 end
 
-function Game.OnPressBack() print("Game.OnPressBack") end
-function Game.OnPressEnd() print("Game.OnPressEnd") end
-function Game.OnApplicationPause(paused) print("Game.OnApplicationPause", paused) end
+function Game.OnPressBack() got("OnPressBack") end
+function Game.OnPressEnd() got("OnPressEnd") end
+function Game.OnApplicationPause(paused) got("OnApplicationPause", paused) end
 
-function Game.OnDragStart(gesture) print("Game.OnDragStart " .. describe(gesture)) end
-function Game.OnDragUpdate(gesture) print("Game.OnDragUpdate " .. describe(gesture)) end
-function Game.OnDragEnd(gesture) print("Game.OnDragEnd " .. describe(gesture)) end
-function Game.OnPinchStart(gesture) print("Game.OnPinchStart " .. describe(gesture)) end
-function Game.OnPinchUpdate(gesture) print("Game.OnPinchUpdate " .. describe(gesture)) end
-function Game.OnPinchEnd(gesture) print("Game.OnPinchEnd " .. describe(gesture)) end
-function Game.OnFingerDown(e) print("Game.OnFingerDown " .. describe(e)) end
-function Game.OnFingerUp(e) print("Game.OnFingerUp " .. describe(e)) end
+function Game.OnDragStart(gesture) got("OnDragStart", gesture) end
+function Game.OnDragUpdate(gesture) got("OnDragUpdate", gesture) end
+function Game.OnDragEnd(gesture) got("OnDragEnd", gesture) end
+function Game.OnPinchStart(gesture) got("OnPinchStart", gesture) end
+function Game.OnPinchUpdate(gesture) got("OnPinchUpdate", gesture) end
+function Game.OnPinchEnd(gesture) got("OnPinchEnd", gesture) end
+function Game.OnFingerDown(e) got("OnFingerDown", e) end
+function Game.OnFingerUp(e) got("OnFingerUp", e) end
 
-function Game.OnTriggerEnter(selfName, otherName) print("Game.OnTriggerEnter", selfName, otherName) end
+function Game.OnTriggerEnter(selfName, otherName) got("OnTriggerEnter", selfName, otherName) end
 
--- Every captured log line arrives here; plain logs are only counted.
-Game.logCount = Game.logCount or 0
+-- Every captured log line arrives here; plain logs are only counted, not printed again.
 function Game.OnHandleLog(text, stackTrace, logType)
-    Game.logCount = Game.logCount + 1
-    if logType ~= "Log" then print("Game.OnHandleLog [" .. logType .. "] " .. text) end
+    local c = Game.calls.OnHandleLog or { count = 0 }
+    c.count, c.args = c.count + 1, table.pack(text, stackTrace, logType)
+    Game.calls.OnHandleLog = c
+    if logType ~= "Log" then print("Game.OnHandleLog", logType, text) end
 end
 
 -- A reload of this file (debug mode) hands the new handlers over again.
