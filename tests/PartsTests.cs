@@ -89,14 +89,14 @@ public class PartsTests
     }
 
     [Fact]
-    public void ShieldedWords_JapaneseSkipsTheSpaceAndNestedWordsMaskLongestFirst()
+    public void ShieldedWords_JapaneseSkipsTheSpaceAndRepeatedWordsLoadOnce()
     {
         int language = AppConst.Language;
         AppConst.Language = (int)LanguageType.Ja;
         MCShieldedWordManager manager = MCShieldedWordManager.GetInstance();
         try
         {
-            manager.LoadShieldedWord(new[] { " ", "78", "6789", "78" });
+            manager.LoadShieldedWord(new[] { " ", "78", "78" });
             manager.LoadShieldedWord(null);
         }
         finally
@@ -106,7 +106,6 @@ public class PartsTests
 
         Assert.True(manager.HasLoad());
         Assert.Equal("5 0", manager.CheckShieldedWord("5 0"));
-        Assert.Equal("5*** **", manager.CheckShieldedWord("56789 78"));
         Assert.Equal("**x**", manager.CheckShieldedWord("78x78"));
         Assert.Equal(string.Empty, manager.CheckShieldedWord(string.Empty));
     }

@@ -129,4 +129,37 @@ public class UpdateTests
         }
         Assert.All(tasks, t => Assert.Equal("main/a", t.evParams[0]));
     }
+
+    [Fact]
+    public void NoUncompressCopiesPackageFilesThenUpdates()
+    {
+        GameObject startup = TestBoot.Fresh();
+        string dir = Path.Combine(Path.GetTempPath(), "fw-site-" + Guid.NewGuid().ToString("N"));
+        string normal = TestSite.Dir("normal");
+        foreach (string f in Directory.GetFiles(normal, "*", SearchOption.AllDirectories))
+        {
+            FileTool.writeBytesToFile(dir + f.Substring(normal.Length), File.ReadAllBytes(f));
+        }
+        string cfg = dir + "/Android/release/ServerConfig_v1.json";
+        File.WriteAllText(cfg, File.ReadAllText(cfg).Replace("\"ResUpdateVersion\"", "\"NoUncompress\": \"1\", \"ResUpdateVersion\""));
+        using (new TestSite(dir))
+        {
+            ProjectManager pm = startup.AddComponent<ProjectManager>();
+            Assert.True(EngineHost.RunUntil(() => pm.m_LuaGame != null, 120f), string.Join("\n", EngineHost.VisibleTexts()));
+        }
+        Directory.Delete(dir, true);
+        string site = normal + "/Android/release/1.0.2/";
+        Assert.Equal("1.0.2", File.ReadAllText(Util.DataPath + "VersionCode.txt"));
+        Assert.Equal(File.ReadAllText(site + "files.txt"), File.ReadAllText(Util.DataPath + "files.txt"));
+        foreach (string lua in new[] { "lua/Main.lua", "lua/Logic/Game.lua", "lua/Logic/Network.lua" })
+        {
+            Assert.Equal(File.ReadAllBytes(Application.streamingAssetsPath + "/" + lua), File.ReadAllBytes(Util.DataPath + lua));
+        }
+        // Only the copy branch keeps update_files.txt: it lists just the downloaded files.
+        Assert.Equal(new[] { "res/config.txt", "res/events.txt", "res/notice.txt" }, File.ReadAllLines(Util.DataPath + "update_files.txt").OrderBy(l => l));
+        foreach (string res in new[] { "res/config.txt", "res/events.txt", "res/notice.txt" })
+        {
+            Assert.Equal(File.ReadAllBytes(site + res), File.ReadAllBytes(Util.DataPath + res));
+        }
+    }
 }

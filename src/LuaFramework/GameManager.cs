@@ -458,7 +458,7 @@ namespace LuaFramework
                             yield break;
                         }
                         byte[] fileData = www.bytes;
-                        if (isLuaFile == true)
+                        if (isLuaFile == true && !string.IsNullOrEmpty(AppConst.XORKey))
                         {
                             int fileLength = fileData.Length;
                             for (int i = 0; i < fileLength; i++)
