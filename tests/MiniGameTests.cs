@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using CSharpProject;
 using UnityEngine;
 using Xunit;
@@ -15,9 +14,8 @@ internal static class MiniGameWorld
 {
     public const string Layer = "ProjectManager/Gengxin/Normal/";
 
-    public static void Reset([CallerFilePath] string thisFile = "")
+    public static void Reset()
     {
-        EngineHost.AssetsPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "Assets"));
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "minigame-tests");
         if (Directory.Exists(EngineHost.PersistentDataPath))
         {
@@ -175,6 +173,7 @@ public class MiniGameTests
     [Fact]
     public void GameConfig_SkipsTheHeaderKeepsTheFirstOfARepeatedIdAndRefusesTooManyRows()
     {
+        string assets = EngineHost.AssetsPath;
         string dir = Path.Combine(Path.GetTempPath(), "minigame-config-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(dir, "Resources", "GameConfig"));
         File.WriteAllText(Path.Combine(dir, "Resources", "GameConfig", "Config.txt"),
@@ -194,6 +193,7 @@ public class MiniGameTests
         finally
         {
             GameConfig.Exit();
+            EngineHost.AssetsPath = assets;
             Directory.Delete(dir, true);
         }
     }

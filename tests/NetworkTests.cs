@@ -13,8 +13,6 @@ using Xunit;
 
 public class NetworkTests
 {
-    static readonly BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-
     // A fresh world with a NetworkManager whose static queues, ids and switches are cleared.
     static NetworkManager NewNetwork(GameObject host, ushort lastId = 0)
     {
@@ -24,9 +22,9 @@ public class NetworkTests
         NetworkManager.cacheSendBuffers.Clear();
         net.OpenCacheSendBuffer(false);
         net.PauseEvent(false);
-        typeof(NetworkManager).GetField("eMsgId", Any).SetValue(null, lastId);
-        ((System.Collections.IDictionary)typeof(NetworkManager).GetField("m_FuncDict", Any).GetValue(null)).Clear();
-        ((System.Collections.IDictionary)typeof(NetworkManager).GetField("m_LuaFuncDict", Any).GetValue(null)).Clear();
+        typeof(NetworkManager).GetField("eMsgId", TestBoot.Any).SetValue(null, lastId);
+        ((System.Collections.IDictionary)typeof(NetworkManager).GetField("m_FuncDict", TestBoot.Any).GetValue(null)).Clear();
+        ((System.Collections.IDictionary)typeof(NetworkManager).GetField("m_LuaFuncDict", TestBoot.Any).GetValue(null)).Clear();
         return net;
     }
 
@@ -38,11 +36,11 @@ public class NetworkTests
         GameObject pmObject = new GameObject("ProjectManager");
         pmObject.SetActive(false);
         ProjectManager pm = pmObject.AddComponent<ProjectManager>();
-        typeof(ProjectManager).GetField("_instance", Any).SetValue(null, pm);
+        typeof(ProjectManager).GetField("_instance", TestBoot.Any).SetValue(null, pm);
         LuaManager luaManager = host.AddComponent<LuaManager>();
         typeof(ProjectManager).GetProperty("m_LuaManager").SetValue(pm, luaManager);
         luaManager.LaunchInitialize();
-        return (LuaState)typeof(LuaManager).GetField("lua", Any).GetValue(luaManager);
+        return (LuaState)typeof(LuaManager).GetField("lua", TestBoot.Any).GetValue(luaManager);
     }
 
     static Process StartServer(int port)

@@ -13,14 +13,6 @@ using Xunit;
 
 public class PartsTests
 {
-    static List<string> ResetAndCaptureLogs()
-    {
-        EngineHost.Reset();
-        List<string> logs = new List<string>();
-        Application.logMessageReceived += (condition, stackTrace, type) => logs.Add(condition);
-        return logs;
-    }
-
     static Transform Child(Transform parent, string name, params Type[] components)
     {
         GameObject go = new GameObject(name);
@@ -120,7 +112,8 @@ public class PartsTests
             byte[] data = System.Text.Encoding.UTF8.GetBytes("print('主')");
             zos.Write(data, 0, data.Length);
         }
-        List<string> logs = ResetAndCaptureLogs();
+        EngineHost.Reset();
+        List<string> logs = TestBoot.CaptureLogs();
         ZipReader reader = new ZipReader(zip);
 
         Assert.True(reader.Opened());
@@ -246,7 +239,8 @@ public class PartsTests
     [Fact]
     public void AssetBundleWatcher_LogsBundlesCreatedChangedAndDeletedWhileStarted()
     {
-        List<string> logs = ResetAndCaptureLogs();
+        EngineHost.Reset();
+        List<string> logs = TestBoot.CaptureLogs();
         GameObject go = new GameObject("ProjectManager");
         ProjectManager pm = go.AddComponent<ProjectManager>();
         typeof(ProjectManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, pm);
@@ -306,7 +300,8 @@ public class PartsTests
     [Fact]
     public void LoggerSwitch_SilencesEveryLevel()
     {
-        List<string> logs = ResetAndCaptureLogs();
+        EngineHost.Reset();
+        List<string> logs = TestBoot.CaptureLogs();
         Logger.IsOpenLog = false;
         Logger.Log("a");
         Logger.LogWarn("b");

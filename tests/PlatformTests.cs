@@ -1,28 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using CSharpProject;
 using UnityEngine;
 using Xunit;
-
-static class PlatformTestAssets
-{
-    // dotnet test runs from the build output (outside the tree): point the engine at this tree's Assets.
-    [ModuleInitializer]
-    internal static void Init()
-    {
-        Find();
-    }
-
-    static void Find([CallerFilePath] string here = "")
-    {
-        if (!Directory.Exists(Path.Combine(EngineHost.AssetsPath, "Resources")))
-        {
-            EngineHost.AssetsPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "Assets"));
-        }
-    }
-}
 
 public class PlatformTests
 {
@@ -37,13 +18,6 @@ public class PlatformTests
         ProjectManager pm = go.AddComponent<ProjectManager>();
         pm.SDKType = sdkType;
         return go.AddComponent<PlatformBridgeManager>();
-    }
-
-    static List<string> CaptureLogs()
-    {
-        List<string> logs = new List<string>();
-        Application.logMessageReceived += (condition, stackTrace, type) => logs.Add(condition);
-        return logs;
     }
 
     [Fact]
@@ -105,7 +79,7 @@ public class PlatformTests
     public void ReceiveMsgFromSDK_ReachesSDKManagerOnlyAfterInitPlatform()
     {
         PlatformBridgeManager bridge = NewBridge(EnSDKType.enSDKType_AGame);
-        List<string> logs = CaptureLogs();
+        List<string> logs = TestBoot.CaptureLogs();
         RechargeMgr.IsCanRecharge = true;
 
         bridge.SendMessage("ReceiveMsgFromSDK", Recharge + "3\"}");
@@ -125,7 +99,7 @@ public class PlatformTests
     public void RechargeReceiveMsgFromSDK_HandlesEachAnswerCode()
     {
         PlatformBridgeManager bridge = NewBridge(EnSDKType.enSDKType_AGame);
-        List<string> logs = CaptureLogs();
+        List<string> logs = TestBoot.CaptureLogs();
         SmallProjectMgr.Ins.Enter();
         GameObject recharge = UnityEngine.Object.FindObjectOfType<RechargeMgr>().gameObject;
         int diamonds = RechargeMgr.UserDiamond();

@@ -86,6 +86,13 @@ internal static class TestBoot
         return EngineHost.Instantiate("Startup");
     }
 
+    public static List<string> CaptureLogs()
+    {
+        List<string> logs = new List<string>();
+        Application.logMessageReceived += (condition, stackTrace, type) => logs.Add(condition);
+        return logs;
+    }
+
     public static object Call(object target, string name, params object[] args)
     {
         return target.GetType().GetMethod(name, Any).Invoke(target, args);
