@@ -1,6 +1,7 @@
 using System;
 using CSharpProject;
 using LitJson;
+using LuaFramework;
 using UnityEngine;
 
 /// <summary>
@@ -92,7 +93,7 @@ public static class SDKUtil
     /// </summary>
     public static void SendMsg2SDK(enSDKOperateType operateType)
     {
-        PlatformBridgeManager bridge = ProjectManager.Instance == null ? null : ProjectManager.Instance.m_PlatformBridgeManager;
+        PlatformBridgeManager bridge = LuaHelper.GetPlatformBridgeManager();
         if (bridge == null)
         {
             Debug.LogWarning("SendMsg2SDK without a platform bridge : " + operateType);
