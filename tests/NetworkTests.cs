@@ -138,6 +138,24 @@ public class NetworkTests
     }
 
     [Fact]
+    public void MessageId_ReusedWithoutCallback_LeavesTheOldCallbackUncalled()
+    {
+        EngineHost.Reset();
+        NetworkManager net = NewNetwork(new GameObject("Main"), 65534);
+        LuaState lua = new LuaState();
+        lua.Start();
+        lua.DoString("function OldCallback(buffer) OldCalled = true end");
+        net.SendMessageData("A.Old", null, lua.GetFunction("OldCallback"));
+        // The IDs come round to 65535 again, now for a send without a callback.
+        typeof(NetworkManager).GetField("eMsgId", TestBoot.Any).SetValue(null, (ushort)65534);
+        net.SendMessageData("A.New", null, null);
+
+        net.MsgCallBack(65535, new byte[] { 1 });
+        Assert.Null(lua["OldCalled"]);
+        lua.Dispose();
+    }
+
+    [Fact]
     public void Packet110_NameWithoutDot_IsLoggedWithTheSentFunctionName()
     {
         EngineHost.Reset();

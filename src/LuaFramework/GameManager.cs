@@ -161,7 +161,7 @@ namespace LuaFramework
             downloadClient = new WebDownload();
             downloadClient.DownloadProgressChanged += (object sender, DownloadProgressChangedEventArgs e) =>
             {
-                this.bytesReceived += e.BytesReceived;
+                this.bytesReceived = e.BytesReceived;
                 this.progressPercentage = (float)this.bytesReceived / e.TotalBytesToReceive;
             };
             downloadClient.DownloadDataCompleted += (object sender, DownloadDataCompletedEventArgs e) =>

@@ -210,7 +210,9 @@ namespace LuaFramework
             LuaFunction func = lua.GetFunction(funcName, true);
             if (func != null)
             {
-                return func.LazyCall(args);
+                object[] result = func.LazyCall(args);
+                func.Dispose();
+                return result;
             }
             return null;
         }

@@ -183,7 +183,8 @@ namespace LuaFramework {
                             string[] list = msg.Split('.');
                             if (list.Length != 2)
                             {
-                                MsgFuncData funcData = m_FuncDict[nUnLockMsgID];
+                                MsgFuncData funcData;
+                                m_FuncDict.TryGetValue(nUnLockMsgID, out funcData);
 
                                 Util.LogError("网络消息函数参数不等于2 msg = " + msg + "msgId:" + nUnLockMsgID + " callFuncName: " + funcData.funcName);
                                 return;
@@ -204,7 +205,7 @@ namespace LuaFramework {
                         // The socket is closed and queued events from that connection are dropped
                         // before Lua is told of the disconnect.
                         this.SocketClient.Close();
-                        sEvents.Clear();
+                        lock (sEvents) sEvents.Clear();
                         CallMethod("OnDisconnect", buffer.Value);
                     }
                     break;
@@ -241,7 +242,7 @@ namespace LuaFramework {
         public void CloseConnect()
         {
             this.SocketClient.Close();
-            sEvents.Clear();
+            lock (sEvents) sEvents.Clear();
         }
 
         /// <summary>
@@ -330,15 +331,15 @@ namespace LuaFramework {
                 // wraps to 0, which is bumped to 1.
                 eMsgId = 1;
             }
+            // After a wrap the same ID comes back. The old callback is removed even when this send
+            // has none, so a reply to it cannot reach the old one.
+            if (m_LuaFuncDict.ContainsKey(eMsgId))
+            {
+                m_LuaFuncDict.Remove(eMsgId);
+            }
             //加入回调
             if (luaFunc != null)
             {
-                // After a wrap the same ID comes back. The old entry is replaced here, because
-                // Dictionary.Add throws on an existing key.
-                if (m_LuaFuncDict.ContainsKey(eMsgId))
-                {
-                    m_LuaFuncDict.Remove(eMsgId);
-                }
                 m_LuaFuncDict.Add(eMsgId, luaFunc);
             }
 
@@ -513,7 +514,7 @@ namespace LuaFramework {
             {
                 return;
             }
-            cacheSendBuffers.Dequeue();
+            cacheSendBuffers.Dequeue().buff.Close();
         }
 
         /// <summary>
