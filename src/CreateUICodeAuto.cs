@@ -11,6 +11,7 @@ public static class CreateUICodeAuto
     /// </summary>
     static List<string> m_listFieldName = null;
     static Dictionary<string, string> m_dicUIObjNode;
+    static Transform m_transTarget;
 
     static int m_nTransformCount;
 
@@ -24,6 +25,7 @@ public static class CreateUICodeAuto
         List<UIObjInfo> listUIObjInfo = new List<UIObjInfo>();
         m_listFieldName = new List<string>();
         m_dicUIObjNode = new Dictionary<string, string>();
+        m_transTarget = transTarget;
 
         m_nTransformCount = 0;
         Image[] transImage = transTarget.GetComponentsInChildren<Image>(true);
@@ -112,17 +114,15 @@ public static class CreateUICodeAuto
         uiObjInfo.stFieldName = RemoveUnLegalChar(stFieldName);
 
         // Field names must be unique across all component types, and a repeat gets the array index
-        // appended. For example, a "_Close" object with both Image and Button gives "_Close" for
-        // the Image and "_Close3" for the Button if it sits at index 3 of the Button array.
-        // Collection order decides which entry keeps the plain name, and Image is collected first.
-        if (m_listFieldName.Contains(uiObjInfo.stFieldName))
+        // appended until it is unique. For example, a "_Close" object with both Image and Button
+        // gives "_Close" for the Image and "_Close3" for the Button if it sits at index 3 of the
+        // Button array. Collection order decides which entry keeps the plain name, and Image is
+        // collected first.
+        while (m_listFieldName.Contains(uiObjInfo.stFieldName))
         {
             uiObjInfo.stFieldName = uiObjInfo.stFieldName + i;
         }
-        else
-        {
-            m_listFieldName.Add(uiObjInfo.stFieldName);
-        }
+        m_listFieldName.Add(uiObjInfo.stFieldName);
 
         uiObjInfo.stUIObjType = stUIObjType;
         // "transform" is the default root because both generated scripts have a transform in
@@ -145,13 +145,14 @@ public static class CreateUICodeAuto
     }
 
     /// <summary>
-    /// Builds the path from just below the hierarchy top (transform.root, not transTarget) down to
-    /// this node, comparing by name. For example, Canvas/_Panel/_Btn gives "_Panel/_Btn".
+    /// Builds the path from just below transTarget down to this node, as the generated script on
+    /// transTarget looks it up. For example, Canvas/_Panel/_Btn with target Canvas gives
+    /// "_Panel/_Btn", and with target _Panel gives "_Btn".
     /// </summary>
     private static string GetUIObjPath(this Transform transform)
     {
         string tNameStr = transform.name;
-        while (transform.parent.name != transform.root.name)
+        while (transform != m_transTarget && transform.parent != m_transTarget)
         {
             tNameStr = string.Format("{0}/{1}", transform.parent.name, tNameStr);
             transform = transform.parent;
@@ -197,11 +198,13 @@ public static class CreateUICodeAuto
                 bContinueOptimize = true;
 
                 string stNodeField = stNodeArray[0];
-                // An existing node is reused only when it hangs off the same root, so equally
-                // named nodes under different parents get separate Transform entries.
-                if (m_dicUIObjNode.ContainsKey(stNodeField) && (uiObjInfo.stRootUIObjName == m_dicUIObjNode[stNodeField]))
+                // Nodes are keyed by root and raw name, and map to their field name. An existing
+                // node is reused only when it hangs off the same root, so equally named nodes under
+                // different parents get separate Transform entries.
+                string stNodeKey = uiObjInfo.stRootUIObjName + "/" + stNodeField;
+                if (m_dicUIObjNode.ContainsKey(stNodeKey))
                 {
-                    uiObjInfo.stRootUIObjName = stNodeField;
+                    uiObjInfo.stRootUIObjName = m_dicUIObjNode[stNodeKey];
                 }
                 else
                 {
@@ -210,7 +213,7 @@ public static class CreateUICodeAuto
 
                     uiObjInfo.stRootUIObjName = tempUiObjInfo.stFieldName;
 
-                    m_dicUIObjNode[tempUiObjInfo.stFieldName] = tempUiObjInfo.stRootUIObjName;
+                    m_dicUIObjNode[stNodeKey] = tempUiObjInfo.stFieldName;
                 }
 
                 uiObjInfo.stUIObjPath = stNodeArray[1];

@@ -11,7 +11,7 @@ public class MonoSingleBase<T> : MonoBehaviour where T : Component
             if (_ins == null)
             {
                 // Created lazily on first access as a new GameObject holding a T.
-                _ins = new GameObject(typeof(T).GetType().ToString()).AddComponent<T>();
+                _ins = new GameObject(typeof(T).ToString()).AddComponent<T>();
             }
             return _ins;
         }

@@ -407,8 +407,8 @@ public class PlatformBridgeManager : Manager
                 if (paramArray.Length > 1)
                 {
                     Debug.Log("Key [ " + paramArray[0] + " ] Value [ " + paramArray[1] + " ]");
-                    // A repeated key throws from Dictionary.Add.
-                    urlParamDic.Add(paramArray[0], paramArray[1]);
+                    // A repeated key keeps its last value.
+                    urlParamDic[paramArray[0]] = paramArray[1];
                 }
             });
         }

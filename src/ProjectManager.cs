@@ -208,7 +208,9 @@ public class ProjectManager : MonoBehaviour
             // A throwing action is logged and dropped so it cannot stop the rest of Update.
             try
             {
-                queues.Dequeue().Invoke();
+                Action action;
+                lock (queues) action = queues.Dequeue();
+                action.Invoke();
             }
             catch (Exception e)
             {
@@ -608,7 +610,7 @@ public class ProjectManager : MonoBehaviour
         {
             Destroy(m_LuaManager);
         }
-        queues.Enqueue(delegate ()
+        lock (queues) queues.Enqueue(delegate ()
         {
             m_LuaManager = gameObject.AddComponent<LuaManager>();
             m_LuaManager.LaunchInitialize();
@@ -726,8 +728,8 @@ public class ProjectManager : MonoBehaviour
     public void JapanFitCPU()
     {
         string originalStr = SystemInfo.graphicsDeviceName;
-        originalStr.Replace(" ", string.Empty);
-        string num = originalStr.Substring(6, 1);
+        originalStr = originalStr.Replace(" ", string.Empty);
+        string num = originalStr.Length > 6 ? originalStr.Substring(6, 1) : string.Empty;
         if (Util.LoadStrInLocal("RealAccount", string.Empty) == string.Empty)
         {
         }
@@ -750,14 +752,15 @@ public class ProjectManager : MonoBehaviour
         // queued for Update.
         WebManager.DownLoadGet(webUrl + "ServerConfig_v1.json", LoadSucceed, delegate (int code, string msg)
          {
-             queues.Enqueue(delegate ()
+             lock (queues) queues.Enqueue(delegate ()
              {
                  WebManager.DownLoadGet(ipUrl + "ServerConfig_v1.json", LoadSucceed, delegate (int code1, string msg1)
                  {
-                     queues.Enqueue(delegate ()
+                     lock (queues) queues.Enqueue(delegate ()
                      {
                          string Btn_Text = GetLanguageString(47);
-                         string Btn_Text2 = GetLanguageString(48);
+                         // The button keeps its default label unless a timeout names it.
+                         string Btn_Text2 = string.Empty;
                          // A timeout changes the dialog wording; either way the only button quits
                          // the game.
                          if (msg1.Contains("timed out"))
@@ -772,7 +775,7 @@ public class ProjectManager : MonoBehaviour
                          ShowPopBox(_title, _content, _isSignle, () =>
                          {
                              Util.QuitGame();
-                         }, null, string.Empty, string.Empty);
+                         }, null, _right, string.Empty);
                      });
                  });
              });
@@ -870,8 +873,8 @@ public class ProjectManager : MonoBehaviour
                 }
             }
 
-            // Added without clearing, so each successful parse appends another copy of the server
-            // list.
+            // Cleared first, so a second parse after an address switch does not append another copy.
+            m_ServerInfoList.Clear();
             foreach (JSONNode node in jsonTable["ServerList"].AsArray)
             {
                 m_ServerInfoList.Add(node);

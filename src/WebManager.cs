@@ -114,7 +114,7 @@ public class WebManager : MonoBehaviour
 			if (callback != null)
 				callback(www.text);
 		}
-		 
+		www.Dispose();
 	}
 
 

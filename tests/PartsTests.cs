@@ -81,6 +81,26 @@ public class PartsTests
     }
 
     [Fact]
+    public void CreateAutoClass_ForAPanelUnderACanvasGivesPathsFromThePanelAndUniqueFields()
+    {
+        EngineHost.Reset();
+        Transform panel = Child(new GameObject("Canvas").transform, "Panel");
+        Child(panel, "_Btn", typeof(Image), typeof(Button));
+        Child(Child(panel, "Row1"), "_Close", typeof(Image), typeof(Button));
+        Child(Child(panel, "Row2"), "_Close", typeof(Image), typeof(Button));
+        string csFile = TempFile("UIRows.cs");
+
+        CreateUICodeAuto.CreateAutoClass(enCreateCodeType.CSharp, csFile, panel, "UIRows");
+
+        string cs = File.ReadAllText(csFile);
+        Assert.Contains("        m_Btn = transform.FindChild(\"_Btn\").GetComponent<Image>();", cs);
+        Assert.Contains("        m_Close = transform.FindChild(\"Row1/_Close\").GetComponent<Image>();", cs);
+        List<string> fields = cs.Split('\n').Where(l => l.StartsWith("    private ")).Select(l => l.Split(' ').Last()).ToList();
+        Assert.Equal(6, fields.Count);
+        Assert.Equal(fields.Count, fields.Distinct().Count());
+    }
+
+    [Fact]
     public void ShieldedWords_JapaneseSkipsTheSpaceAndRepeatedWordsLoadOnce()
     {
         int language = AppConst.Language;
@@ -196,7 +216,7 @@ public class PartsTests
         GameObject main = new GameObject("Main Camera");
         main.tag = "MainCamera";
         main.transform.position = new Vector3(0f, 5f, -10f);
-        main.AddComponent<GlowEffect>();
+        main.AddComponent<GlowEffect>().glowQuality = GlowEffect.GlowQuality.Quater;
 
         EngineHost.RunFrame();
 
@@ -330,6 +350,21 @@ public class PartsTests
 
         mgr.StartGame();
         Assert.Equal(5, mgr.data.CurCheckpoint);
-        Assert.Equal("4", Util.LoadStrInLocal("PlayerCheckpoint", string.Empty));
+        Assert.Equal("5", Util.LoadStrInLocal("PlayerCheckpoint", string.Empty));
+    }
+
+    [Fact]
+    public void RemoveChile_DestroysEveryChildAtTheEndOfTheFrame()
+    {
+        EngineHost.Reset();
+        Transform parent = new GameObject("List").transform;
+        Child(parent, "a");
+        Child(parent, "b");
+        Child(parent, "c");
+
+        parent.RemoveChile();
+        EngineHost.RunFrame();
+
+        Assert.Equal(0, parent.childCount);
     }
 }

@@ -59,7 +59,7 @@ public class PlatformTests
         Assert.Equal("b", param["a"]);
         Assert.Equal("x", param[string.Empty]);
         Assert.Empty(PlatformBridgeManager.AnalysisUrlParam("flag&other"));
-        Assert.Throws<ArgumentException>(() => PlatformBridgeManager.AnalysisUrlParam("a=1&a=2"));
+        Assert.Equal("2", PlatformBridgeManager.AnalysisUrlParam("a=1&a=2")["a"]);
     }
 
     [Fact]

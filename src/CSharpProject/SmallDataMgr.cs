@@ -60,9 +60,8 @@ namespace CSharpProject
             }
             else
             {
-                // The post-increment saves the old checkpoint value, while data moves on to the
-                // next one.
-                checkpoint = data.CurCheckpoint++;
+                // Data moves on to the next checkpoint, and that one is saved.
+                checkpoint = ++data.CurCheckpoint;
                 LuaFramework.Util.SaveStrInLocal("PlayerCheckpoint", checkpoint.ToString());
             }
             // Cards and allowed mistakes grow with the checkpoint: at checkpoint 1 with StartCount

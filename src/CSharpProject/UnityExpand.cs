@@ -9,7 +9,7 @@ namespace CSharpProject
         public static void ResetTrans(this Transform trans)
         {
             trans.localPosition = Vector2.zero;
-            trans.localScale = Vector2.one;
+            trans.localScale = Vector3.one;
             trans.localRotation = Quaternion.identity;
         }
 
@@ -32,7 +32,7 @@ namespace CSharpProject
             int count = trans.childCount;
             for (int i = 0; i < count; i++)
             {
-                Object.Destroy(trans.GetChild(0).gameObject);
+                Object.Destroy(trans.GetChild(i).gameObject);
             }
         }
     }

@@ -17,6 +17,7 @@ namespace MYGame.Effect
         private Camera glowCam;
         private GameObject glowObj;
         private Material blendMaterial;
+        private RenderTexture glowBuffer;
         public GlowQuality glowQuality = GlowQuality.Half;
 
         void Awake()
@@ -66,7 +67,9 @@ namespace MYGame.Effect
             glowObj.transform.localRotation = Quaternion.identity;
             glowObj.transform.localScale = Vector3.one;
 
-            RenderTexture glowBuffer = RenderTexture.GetTemporary(Screen.width / 4, Screen.height / 4, 0, RenderTextureFormat.Default);
+            // High, Half and Quater divide the screen size by 1, 2 and 4.
+            int divisor = 1 << ((int)glowQuality - 1);
+            glowBuffer = RenderTexture.GetTemporary(Screen.width / divisor, Screen.height / divisor, 0, RenderTextureFormat.Default);
 
             Camera glowCamera = glowObj.AddComponent<Camera>();
             glowCamera.CopyFrom(Camera.main);
@@ -76,6 +79,14 @@ namespace MYGame.Effect
             glowCamera.targetTexture = glowBuffer;
 
             blendMaterial.SetTexture("_GlowTex", glowBuffer);
+        }
+
+        void OnDestroy()
+        {
+            if (glowBuffer != null)
+                RenderTexture.ReleaseTemporary(glowBuffer);
+            if (blendMaterial != null)
+                Destroy(blendMaterial);
         }
 
         void OnRenderImage(RenderTexture sourceTexture, RenderTexture destTexture)

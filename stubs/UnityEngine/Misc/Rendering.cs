@@ -86,6 +86,8 @@ namespace UnityEngine
         {
             return new RenderTexture { width = width, height = height };
         }
+
+        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public static class Graphics
