@@ -53,7 +53,7 @@ namespace LuaFramework
         //多线程下载文件
         private WebDownload downloadClient;
         private DownloadDataCompletedEventArgs downloadEventArgs;
-        private bool isDownloading = true;
+        private bool isDownloadingData = true;
         private long bytesReceived = 0;
         private float progressPercentage = 0;
 
@@ -63,7 +63,7 @@ namespace LuaFramework
         {
             System.Random r = new System.Random(Guid.NewGuid().GetHashCode());
             int num = r.Next(0, 10);
-            Type type = typen("CallAllCodeManager" + num);
+            Type type = FindType("CallAllCodeManager" + num);
             if (type == null)
                 return null;
             else
@@ -74,11 +74,10 @@ namespace LuaFramework
         {
             System.Random r = new System.Random(Guid.NewGuid().GetHashCode());
             int num = r.Next(0, 20);
-            Type type = typen(classname);
+            Type type = FindType(classname);
             if (type == null)
                 return null;
-            System.Reflection.MethodInfo minfo = type.GetMethod("CallAllGarbageCode" + num);
-            return minfo;
+            return type.GetMethod("CallAllGarbageCode" + num);
         }
         
         public void RandomCallGarbageCode()
@@ -92,19 +91,19 @@ namespace LuaFramework
         {
         }
 
-        System.Type typen(string typeName)
+        System.Type FindType(string typeName)
         {
             Type type = null;
-            System.Reflection.Assembly[] AssArr = AppDomain.CurrentDomain.GetAssemblies();
-            for (int i = 0; i < AssArr.Length; i++)
+            System.Reflection.Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            for (int i = 0; i < assemblies.Length; i++)
             {
-                type = AssArr[i].GetType(typeName);
+                type = assemblies[i].GetType(typeName);
                 if (type != null)
                     return type;
             }
-            for (int i = 0; i < AssArr.Length; i++)
+            for (int i = 0; i < assemblies.Length; i++)
             {
-                foreach (Type typetemp in AssArr[i].GetTypes())
+                foreach (Type typetemp in assemblies[i].GetTypes())
                 {
                     if (typetemp.Name.Equals(typeName))
                     {
@@ -167,7 +166,7 @@ namespace LuaFramework
             downloadClient.DownloadDataCompleted += (object sender, DownloadDataCompletedEventArgs e) =>
             {
                 this.downloadEventArgs = e;
-                this.isDownloading = false;
+                this.isDownloadingData = false;
             };
         }
         
@@ -211,7 +210,7 @@ namespace LuaFramework
                 if (deltaTime > 0)
                     downloadPerS = (long)((downLoadedSize - lastDownLoadSize) / deltaTime);
                 UpdateView.Instance.UpdateDescribe(ProjectManager.Instance.GetLanguageString(13) + Util.ConverToSizeUnit(downLoadedSize) + "/" + Util.ConverToSizeUnit(downLoadTotalSize));
-                UpdateView.Instance.UpdateContentAndProgress(ProjectManager.Instance.GetLanguageString(24) + Util.ConverToSizeUnit(downloadPerS) + "/s     ", (float)downLoadedSize / (float)downLoadTotalSize);
+                UpdateView.Instance.UpdateContentAndProgress(ProjectManager.Instance.GetLanguageString(24) + Util.ConverToSizeUnit(downloadPerS) + "/s     ", (float)downLoadedSize / downLoadTotalSize);
             }
         }
 
@@ -229,7 +228,7 @@ namespace LuaFramework
             for (int i = 0; i < 13; i++)   //检测13次每次1s 断网
             {
                 downloadEventArgs = null;
-                isDownloading = true;
+                isDownloadingData = true;
                 this.bytesReceived = 0;
                 this.progressPercentage = 0f;
                 string downUrl = url + name;
@@ -243,7 +242,7 @@ namespace LuaFramework
                 }
                 downloadClient.CancelAsync();
                 downloadClient.DownloadDataAsync(new Uri(downUrl));
-                while (isDownloading == true)
+                while (isDownloadingData == true)
                 {
                     if (maxProgressPercentage < progressPercentage)
                         maxProgressPercentage = progressPercentage;
@@ -766,7 +765,6 @@ namespace LuaFramework
             Util.TLogWarning("before");
             for (int i = 0; i < count; i++)
             {
-                string path = pathList[i];
                 FileTool.createDirectory(dirPath);
                 progress[i] = new int[1] { 0 };
             }
@@ -1122,8 +1120,7 @@ namespace LuaFramework
             Debug.Log("====================开始下载资源=====================");
             SDKUtil.SendMsg2SDK(enSDKOperateType.enOperateType_InstallStart);
             //背包资源完好，不需要验证和重新下载
-            string isMatch = GetServerConfig("NoMatchMd5");
-            isMatchMd5 = (isMatch != "1");
+            isMatchMd5 = (GetServerConfig("NoMatchMd5") != "1");
             bool hasDllFile = false;
             RecordUpdateFile(downList);
             for (int i = 0; i < downList.Count; i++)
@@ -1194,22 +1191,22 @@ namespace LuaFramework
             switch (data.evName)
             {
                 case "UpdateProgress":
-                    string url = data.evParam[0].ToString();
-                    if (needDownloadFiles.ContainsKey(url))
+                    string progressFile = data.evParam[0].ToString();
+                    if (needDownloadFiles.ContainsKey(progressFile))
                     {
-                        DownLoadInfo downLoadInfo = needDownloadFiles[url];
+                        DownLoadInfo downLoadInfo = needDownloadFiles[progressFile];
                         downLoadInfo.BytesReceived = (long)data.evParam[1];
                         if (downLoadInfo.BytesReceived > downLoadInfo.MaxBytesReceived)
                             downLoadInfo.MaxBytesReceived = downLoadInfo.BytesReceived;
-                        downLoadInfo = needDownloadFiles[url];
+                        downLoadInfo = needDownloadFiles[progressFile];
                     }
                     break;
                 case "UpdateDownload":
-                    string url1 = data.evParam[0].ToString();
+                    string downloadedFile = data.evParam[0].ToString();
                     System.ComponentModel.AsyncCompletedEventArgs e = (System.ComponentModel.AsyncCompletedEventArgs)data.evParam[1];
-                    if (needDownloadFiles.ContainsKey(url1))
+                    if (needDownloadFiles.ContainsKey(downloadedFile))
                     {
-                        DownLoadInfo downLoadInfo = needDownloadFiles[url1];
+                        DownLoadInfo downLoadInfo = needDownloadFiles[downloadedFile];
                         bool isError = false;
                         if (e.Error != null || e.Cancelled || downLoadInfo.RData.mSize != downLoadInfo.BytesReceived ||     //协程失败 文件大小不符合预期
                             downLoadInfo.BytesReceived != FileTool.getFileSize(downLoadInfo.FileName))  //保存到本地的路径跟实际不一样
@@ -1246,7 +1243,7 @@ namespace LuaFramework
                         else
                         {
                             currentDownLoadSize += downLoadInfo.BytesReceived;
-                            needDownloadFiles.Remove(url1);
+                            needDownloadFiles.Remove(downloadedFile);
                         }
                     }
                     break;

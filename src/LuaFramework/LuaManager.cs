@@ -66,19 +66,19 @@ namespace LuaFramework
             lock (m_ChangeFileList)
             {
                 m_bHaveChange = false;
-                string lastpath = AppConst.FrameworkRoot+"/Lua/";
-                lastpath = lastpath.Replace("/", "\\");
-                string lastname = ".lua";
+                string luaRootPath = AppConst.FrameworkRoot+"/Lua/";
+                luaRootPath = luaRootPath.Replace("/", "\\");
+                string luaExtension = ".lua";
 
                 foreach (string value in m_ChangeFileList)
                 {
 
-                    string reloadpath = value.Replace(lastpath, string.Empty).Replace(lastname, string.Empty);
-                    string reloadpath2 = reloadpath.Replace("\\", ".");
+                    string reloadpath = value.Replace(luaRootPath, string.Empty).Replace(luaExtension, string.Empty);
+                    string moduleName = reloadpath.Replace("\\", ".");
 
                     if (!reloadpath.Equals(string.Empty))
                     {
-                        lua.ReLoad(reloadpath2);
+                        lua.ReLoad(moduleName);
                     }
                 }
                 m_ChangeFileList.Clear();

@@ -295,18 +295,18 @@ namespace LuaFramework {
             buff.WriteBytes(data);
 
             //缓存发包体
-            SendBuffer buff2 = new SendBuffer();
-            buff2.msgId = msgId;
-            buff2.funcName = funcName;
-            buff2.lockType = lockType;
+            SendBuffer cacheBuffer = new SendBuffer();
+            cacheBuffer.msgId = msgId;
+            cacheBuffer.funcName = funcName;
+            cacheBuffer.lockType = lockType;
             // The cache keeps its own copy, so sending or closing the queued buffer does not
             // affect a later resend.
-            buff2.buff = new ByteBuffer();
-            buff2.buff.WriteByteBuffer(buff);
+            cacheBuffer.buff = new ByteBuffer();
+            cacheBuffer.buff.WriteByteBuffer(buff);
             // Only packets with an ID are cached, and only while caching is switched on.
             if (bCacheSendBuffer && msgId > 0)
             {
-                cacheSendBuffers.Enqueue(buff2);
+                cacheSendBuffers.Enqueue(cacheBuffer);
             }
             lock (toSendBuffers)
             {
@@ -385,15 +385,13 @@ namespace LuaFramework {
             // type as from OnReceiveServerMsg.
             newbuffer.WriteClientBytes(data);
 
-            ByteBuffer buff = new ByteBuffer(newbuffer.ToBytes());
-
-            msgCallBack(msgId, buff);
+            msgCallBack(msgId, new ByteBuffer(newbuffer.ToBytes()));
         }
 
         /// <summary>
         /// 发起lua函数回调（消息处理）
         /// </summary>
-        private void msgCallBack(ushort msgId, params object[] argsa)
+        private void msgCallBack(ushort msgId, params object[] args)
         {
             if (!m_LuaFuncDict.ContainsKey(msgId)) return;
 
@@ -404,7 +402,7 @@ namespace LuaFramework {
             }
             // Only the name entry is removed afterwards. The Lua callback stays in m_LuaFuncDict
             // until its ID is reused.
-            luaFunc.LazyCall(argsa);
+            luaFunc.LazyCall(args);
             m_FuncDict.Remove(msgId);
         }
         /// <summary>
