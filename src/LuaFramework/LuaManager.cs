@@ -159,7 +159,7 @@ namespace LuaFramework
         {
             lua.OpenLibs(LuaDLL.luaopen_pb);
             lua.OpenLibs(LuaDLL.luaopen_lpeg);
-            lua.PreLoadSocketCore();
+            lua.OpenLibs(LuaDLL.luaopen_socket_core);
             OpenCJson();
         }
         void InitLuaPath()

@@ -195,6 +195,7 @@ namespace LuaInterface
         /// <summary>Stand-ins for the native libraries no package serves here: each leaves an empty module table.</summary>
         public static int luaopen_pb(IntPtr L) { return OpenEmpty(L, "pb"); }
         public static int luaopen_lpeg(IntPtr L) { return OpenEmpty(L, "lpeg"); }
+        public static int luaopen_socket_core(IntPtr L) { return OpenEmpty(L, "socket.core"); }
         public static int luaopen_cjson(IntPtr L) { return OpenEmpty(L, null); }
         public static int luaopen_cjson_safe(IntPtr L) { return OpenEmpty(L, null); }
 

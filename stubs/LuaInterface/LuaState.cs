@@ -93,7 +93,6 @@ function H.tb(msg)
     return debug.traceback(msg, 2)
 end
 function H.reload(name) package.loaded[name] = nil return require(name) end
-function H.preloadsocket() package.preload['socket.core'] = function() return {} end end
 local searcher = function(name)
     local f, p, bad = chk(loadfile(name))
     if f then return f, p end
@@ -512,13 +511,6 @@ return H
             CheckAlive();
             PushFunction(L, open);
             PCall(L, 0, 1, false);
-        }
-
-        public void PreLoadSocketCore()
-        {
-            CheckAlive();
-            PushHelper(L, "preloadsocket");
-            PCall(L, 0, 0, false);
         }
 
         public void LuaSetTop(int newTop)
