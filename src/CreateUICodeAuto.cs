@@ -190,8 +190,7 @@ public static class CreateUICodeAuto
         {
             UIObjInfo uiObjInfo = listUIObjInfo[i];
 
-            string stTemp = uiObjInfo.stUIObjPath;
-            string[] stNodeArray = stTemp.Split('/');
+            string[] stNodeArray = uiObjInfo.stUIObjPath.Split('/');
 
             if (stNodeArray.Length > 1)
             {
@@ -309,14 +308,14 @@ public static class CreateUICodeAuto
             listUIObjInfo.RemoveAt(i);
             for (int j = 0; j < listUIObjInfo.Count; j++)
             {
-                UIObjInfo ttUIObjInfo = listUIObjInfo[j];
+                UIObjInfo childUIObjInfo = listUIObjInfo[j];
 
-                if (uiObjInfo.stFieldName == ttUIObjInfo.stRootUIObjName)
+                if (uiObjInfo.stFieldName == childUIObjInfo.stRootUIObjName)
                 {
-                    reSultListUIObjInfo.Add(ttUIObjInfo);
+                    reSultListUIObjInfo.Add(childUIObjInfo);
                     listUIObjInfo.RemoveAt(j);
                     j--;
-                    if (ttUIObjInfo.stUIObjType == "Transform")
+                    if (childUIObjInfo.stUIObjType == "Transform")
                     {
                         int nIndex = j;
                         if (nIndex < 0)
@@ -324,7 +323,7 @@ public static class CreateUICodeAuto
                         for (; nIndex < listUIObjInfo.Count; nIndex++)
                         {
                             UIObjInfo tempUIObjInfo = listUIObjInfo[nIndex];
-                            if (ttUIObjInfo.stFieldName == tempUIObjInfo.stRootUIObjName)
+                            if (childUIObjInfo.stFieldName == tempUIObjInfo.stRootUIObjName)
                             {
                                 reSultListUIObjInfo.Add(tempUIObjInfo);
                                 listUIObjInfo.RemoveAt(nIndex);
@@ -350,7 +349,7 @@ public static class CreateUICodeAuto
     /// Writes nothing for a null or empty path. Transform entries become locals in Awake instead of
     /// fields, and component fields get an "m" prefix.
     /// </summary>
-    private static void CreateCSharpCode(string stCreateCodeFilePath, string className1, List<UIObjInfo> listUIObjInfo, string stNameSpace = "")
+    private static void CreateCSharpCode(string stCreateCodeFilePath, string stClassName, List<UIObjInfo> listUIObjInfo, string stNameSpace = "")
     {
         if (string.IsNullOrEmpty(stCreateCodeFilePath))
             return;
@@ -366,7 +365,7 @@ public static class CreateUICodeAuto
         sbCode.AppendLine("using UnityEngine.UI;");
         sbCode.AppendLine("using System.Collections;");
         sbCode.AppendLine(string.Empty);
-        sbCode.AppendFormat("public class {0} : MonoBehaviour\n", className1);
+        sbCode.AppendFormat("public class {0} : MonoBehaviour\n", stClassName);
         sbCode.AppendLine("{");
 
         //创建成员
@@ -412,21 +411,21 @@ public static class CreateUICodeAuto
         File.WriteAllText(stCreateCodeFilePath, sbCode.ToString());
     }
 
-    private static void CreateLuaCode(string stCreateCodeFilePath, string className1, List<UIObjInfo> listUIObjInfo)
+    private static void CreateLuaCode(string stCreateCodeFilePath, string stClassName, List<UIObjInfo> listUIObjInfo)
     {
         if (string.IsNullOrEmpty(stCreateCodeFilePath))
             return;
 
         StringBuilder sbCode = new StringBuilder();
-        sbCode.AppendFormat("--region {0}.lua\n", className1);
+        sbCode.AppendFormat("--region {0}.lua\n", stClassName);
         sbCode.AppendLine("--Date");
         sbCode.AppendLine(string.Empty);
         sbCode.AppendLine("--标注代码用途");
         sbCode.AppendLine(string.Empty);
         // "{}" is passed as an argument so the format string needs no escaped braces; the output
         // line is "ClassName = {}".
-        sbCode.AppendFormat("{0} = {1}\n", className1, "{}");
-        sbCode.AppendFormat("local this   = {0}\n", className1);
+        sbCode.AppendFormat("{0} = {1}\n", stClassName, "{}");
+        sbCode.AppendFormat("local this   = {0}\n", stClassName);
         sbCode.AppendLine("local transform     = nil               --根目录");
         sbCode.AppendLine("local gameObject    = nil               --界面对象");
         sbCode.AppendLine("local mLuaBehaviour = nil              ");
@@ -434,7 +433,7 @@ public static class CreateUICodeAuto
         sbCode.AppendLine(string.Empty);
         sbCode.AppendLine(string.Empty);
         sbCode.AppendLine("--启动事件--");
-        sbCode.AppendFormat("function {0}.Awake(obj)\n", className1);
+        sbCode.AppendFormat("function {0}.Awake(obj)\n", stClassName);
         sbCode.AppendLine("\tgameObject = obj;");
         sbCode.AppendLine("\ttransform  = obj.transform;");
         sbCode.AppendLine("    this.Init()");
@@ -442,7 +441,7 @@ public static class CreateUICodeAuto
 
         sbCode.AppendLine(string.Empty);
         sbCode.AppendLine("--初始化UI");
-        sbCode.AppendFormat("function {0}.Init()\n", className1);
+        sbCode.AppendFormat("function {0}.Init()\n", stClassName);
         sbCode.AppendLine("    --获取界面相关对象 ");
         sbCode.AppendLine("    mLuaBehaviour = transform:GetComponent('LuaBehaviour')    ");
         sbCode.AppendLine(string.Empty);
@@ -488,7 +487,7 @@ public static class CreateUICodeAuto
 
         sbCode.AppendLine(string.Empty);
         sbCode.AppendLine("--销毁自身");
-        sbCode.AppendFormat("function {0}.OnDestroy()\n", className1);
+        sbCode.AppendFormat("function {0}.OnDestroy()\n", stClassName);
         sbCode.AppendLine("    transform   = nil");
         sbCode.AppendLine("    gameObject  = nil");
         sbCode.AppendLine("    mLuaBehaviour  = nil");
@@ -505,7 +504,7 @@ public static class CreateUICodeAuto
             if (uiObjInfo.stUIObjType == "Button")
             {
                 sbCode.AppendFormat("--{0}事件\n", uiObjInfo.stFieldName);
-                sbCode.AppendFormat("function {0}.On{1}(go)\n", className1, uiObjInfo.stFieldName);
+                sbCode.AppendFormat("function {0}.On{1}(go)\n", stClassName, uiObjInfo.stFieldName);
                 sbCode.AppendLine(string.Empty);
                 sbCode.AppendLine("end");
                 sbCode.AppendLine(string.Empty);

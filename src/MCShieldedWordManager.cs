@@ -31,7 +31,7 @@ public class MCShieldedWordManager
         return Instance;
     }
 
-    string m_sFilePath1;
+    string m_sFilePath;
     Dictionary<string, int> m_ShieldedWordDictionary;
 
     string[] m_strShieldWordArray;

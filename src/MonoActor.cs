@@ -33,13 +33,13 @@ public class MonoActor : MonoBehaviour
         }
     }
 
-    void OnCollisionEnter(Collision collisionP)
+    void OnCollisionEnter(Collision collision)
     {
         // Collisions go through the same Lua OnTriggerEnter callback as triggers. Nothing is
         // reported until the Lua game and that callback exist.
         if (ProjectManager.Instance.m_LuaGame != null && ProjectManager.Instance.m_LuaGame.OnTriggerEnter != null)
         {
-            ProjectManager.Instance.m_LuaGame.OnTriggerEnter.Call(gameObject.name, collisionP.gameObject.name);
+            ProjectManager.Instance.m_LuaGame.OnTriggerEnter.Call(gameObject.name, collision.gameObject.name);
         }
     }
 }

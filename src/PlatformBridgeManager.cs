@@ -156,16 +156,12 @@ public class PlatformBridgeManager : Manager
 
     public bool SendEmail(string text, string title, string address)
     {
-        bool bSend = false;
-        bSend = GetAndroidJavaObject().Call<bool>("SendEmail", text, title, address);
-        return bSend;
+        return GetAndroidJavaObject().Call<bool>("SendEmail", text, title, address);
     }
 
     public string GetDeepLinkUrl()
     {
-        string url = null;
-        url = GetAndroidJavaObject().Call<string>("getDeeplinkUrl");
-        return url;
+        return GetAndroidJavaObject().Call<string>("getDeeplinkUrl");
     }
 
     public void ShowSdkExitBox()
@@ -443,15 +439,15 @@ public class PlatformBridgeManager : Manager
             else
             {
                 launchIntent.Dispose();
-                using (AndroidJavaObject ajc = new AndroidJavaObject("android.content.Intent"))
+                using (AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent"))
                 {
                     using (AndroidJavaClass URI = new AndroidJavaClass("android.net.Uri"))
                     {
                         // A VIEW intent with the app's own URI scheme opens the game's page
                         // directly in the app.
-                        ajc.Call<AndroidJavaObject>("setAction", "android.intent.action.VIEW");
-                        ajc.Call<AndroidJavaObject>("setData", URI.CallStatic<AndroidJavaObject>("parse", "lobi://game_community?gameId=moviemaster"));
-                        GetAndroidJavaObject().Call("startActivity", ajc);
+                        intent.Call<AndroidJavaObject>("setAction", "android.intent.action.VIEW");
+                        intent.Call<AndroidJavaObject>("setData", URI.CallStatic<AndroidJavaObject>("parse", "lobi://game_community?gameId=moviemaster"));
+                        GetAndroidJavaObject().Call("startActivity", intent);
                     }
                 }
             }

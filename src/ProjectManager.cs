@@ -368,20 +368,16 @@ public class ProjectManager : MonoBehaviour
         {
             m_NetCheckTime++;
 
-            string Btn_Text = GetLanguageString(47);
-            string Btn_Text2 = GetLanguageString(48);
+            string contentText = GetLanguageString(47);
+            string buttonText = GetLanguageString(48);
             // Past the limit the dialog texts change and the button quits the game instead of
             // retrying.
             if (m_NetCheckTime > m_NetCheckMaxTime)
             {
-                Btn_Text = GetLanguageString(49);
-                Btn_Text2 = GetLanguageString(31);
+                contentText = GetLanguageString(49);
+                buttonText = GetLanguageString(31);
             }
-            string _title = GetLanguageString(50);
-            string _content = Btn_Text;
-            bool _isSignle = true;
-            string _right = Btn_Text2;
-            ShowPopBox(_title, _content, _isSignle, () =>
+            ShowPopBox(GetLanguageString(50), contentText, true, () =>
              {
                  if (m_NetCheckTime > m_NetCheckMaxTime)
                  {
@@ -392,7 +388,7 @@ public class ProjectManager : MonoBehaviour
                      Check(callback);
                  }
 
-             }, null, _right);
+             }, null, buttonText);
         }
         else
         {
@@ -510,8 +506,7 @@ public class ProjectManager : MonoBehaviour
             //跳过表头
             for (int i = 1; i < lines.Length; ++i)
             {
-                string content = lines[i];
-                string trimmedContent = content.Trim();
+                string trimmedContent = lines[i].Trim();
                 string[] contentSplitArr = trimmedContent.Split(new string[] { "\t" }, StringSplitOptions.None);
                 Dictionary<string, string> labelValue = new Dictionary<string, string>();
                 for (int j = 0; j < langTypes.Length; ++j)
@@ -697,7 +692,7 @@ public class ProjectManager : MonoBehaviour
             {
                 return;
             }
-            obj = Instantiate(obj) as GameObject;
+            obj = Instantiate(obj);
             Util.SetParentAndToLocal(obj.transform, this.transform.Find("Gengxin"));
             RectTransform rect = obj.GetComponent<RectTransform>();
             rect.sizeDelta = Vector2.zero;
@@ -758,24 +753,20 @@ public class ProjectManager : MonoBehaviour
                  {
                      lock (queues) queues.Enqueue(delegate ()
                      {
-                         string Btn_Text = GetLanguageString(47);
+                         string contentText = GetLanguageString(47);
                          // The button keeps its default label unless a timeout names it.
-                         string Btn_Text2 = string.Empty;
+                         string buttonText = string.Empty;
                          // A timeout changes the dialog wording; either way the only button quits
                          // the game.
                          if (msg1.Contains("timed out"))
                          {
-                             Btn_Text = GetLanguageString(49);
-                             Btn_Text2 = GetLanguageString(31);
+                             contentText = GetLanguageString(49);
+                             buttonText = GetLanguageString(31);
                          }
-                         string _title = GetLanguageString(50);
-                         string _content = Btn_Text;
-                         bool _isSignle = true;
-                         string _right = Btn_Text2;
-                         ShowPopBox(_title, _content, _isSignle, () =>
+                         ShowPopBox(GetLanguageString(50), contentText, true, () =>
                          {
                              Util.QuitGame();
-                         }, null, _right, string.Empty);
+                         }, null, buttonText, string.Empty);
                      });
                  });
              });
@@ -929,7 +920,7 @@ public class ProjectManager : MonoBehaviour
         {
             return string.Empty;
         }
-        return (string)m_ServerInfoList[index][key];
+        return m_ServerInfoList[index][key];
     }
 
     #region 备用地址

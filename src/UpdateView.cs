@@ -51,7 +51,7 @@ public class UpdateView : MonoBehaviour
         if (!jindu.gameObject.activeSelf)
         {
             jindu.gameObject.SetActive(true);
-            jinduback.gameObject.SetActive(true);
+            jinduback.SetActive(true);
         }
 
         // Float division: positive cur with max 0 gives infinity, clamped to 1. Values below 0 are
@@ -90,8 +90,8 @@ public class UpdateView : MonoBehaviour
     {
         // Fixed totals; the shown count is total times progress, e.g. 0.25 unpacking shows
         // 522/2089. Any textType other than 1 shows the file count.
-        int zipFileSize = 324;
-        int allocationSize = 2089;
+        int checkFileCount = 324;
+        int unpackFileCount = 2089;
         SetProgressState(true);
         if (!neirong.gameObject.activeSelf)
         {
@@ -102,11 +102,11 @@ public class UpdateView : MonoBehaviour
 
         if ( 1 == textType)
          {
-             neirong.text = content + (progress * 100.0f).ToString("0.0") + "%, 解压文件 （" + (allocationSize * progress).ToString("0") + "/" + allocationSize + ")";
+             neirong.text = content + (progress * 100.0f).ToString("0.0") + "%, 解压文件 （" + (unpackFileCount * progress).ToString("0") + "/" + unpackFileCount + ")";
          }
          else
          {
-             neirong.text = content + (progress * 100.0f).ToString("0.0") + "%, 读取文件个数 （" + (zipFileSize * progress).ToString("0") + "/" + zipFileSize + ")";
+             neirong.text = content + (progress * 100.0f).ToString("0.0") + "%, 读取文件个数 （" + (checkFileCount * progress).ToString("0") + "/" + checkFileCount + ")";
          }
     }
 
