@@ -31,7 +31,7 @@ namespace CSharpProject
 
             int temp = 0;
 
-            this.DisappearID = int.TryParse(config[0], out temp) ? temp : 00;
+            this.DisappearID = int.TryParse(config[0], out temp) ? temp : 0;
             temp = 0;
             this.ActorName = int.TryParse(config[1], out temp) ? temp : 0;
             this.ActorRealName = config[2];
@@ -63,25 +63,24 @@ namespace CSharpProject
             using (StringReader sr = new StringReader(text))
             {
                 string line;
-                int flag = 0;
+                int lineIndex = 0;
                 while ((line = sr.ReadLine()) != null)
                 {
-                    // flag skips only the first line, which is a header.
-                    if (flag != 0)
+                    // lineIndex skips only the first line, which is a header.
+                    if (lineIndex != 0)
                     {
-                        var temp = line.Trim();
-                        var configSting = temp.Split(new string[] { "\t"}, System.StringSplitOptions.None);
+                        var configSting = line.Trim().Split(new string[] { "\t"}, System.StringSplitOptions.None);
                         var item = new MoviceConfig(configSting);
                         // A later row with a DisappearID already seen is dropped, and the first
                         // one wins. Bad rows all share ID 0, so only the first bad row is kept.
                         if(_Configs.Any(con => { return con.DisappearID == item.DisappearID; }))
                         {
-                            flag++;
+                            lineIndex++;
                             continue;
                         }
                         _Configs.Add(item);
                     }
-                    flag++;
+                    lineIndex++;
                 }
             }
         }

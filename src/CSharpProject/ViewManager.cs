@@ -41,7 +41,7 @@ namespace CSharpProject
                 GameObject temp = Resources.Load<GameObject>(viewPath);
                 if (temp)
                 {
-                    temp = Instantiate(temp) as GameObject;
+                    temp = Instantiate(temp);
 
                     temp.name = config.name;
                     view = temp.AddComponent<V>();
