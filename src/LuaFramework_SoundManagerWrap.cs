@@ -69,7 +69,7 @@ public class LuaFramework_SoundManagerWrap
 			ToLua.CheckArgsCount(L, 4);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			string soundName = ToLua.CheckString(L, 2);
-			Callback arg = (Callback)((object)ToLua.CheckDelegate<Callback>(L, 3));
+			Callback arg = ToLua.CheckDelegate<Callback>(L, 3);
 			// luaL_checknumber yields a double. Narrowing to float keeps about seven significant
 			// digits, so 0.1 becomes 0.100000001.
 			float beginIndex = (float)LuaDLL.luaL_checknumber(L, 4);
@@ -132,9 +132,9 @@ public class LuaFramework_SoundManagerWrap
 			ToLua.CheckArgsCount(L, 4);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			string soundName = ToLua.CheckString(L, 2);
-			float num = (float)LuaDLL.luaL_checknumber(L, 3);
-			bool flag = LuaDLL.luaL_checkboolean(L, 4);
-			soundManager.PlayEffect(soundName, num, flag);
+			float volume = (float)LuaDLL.luaL_checknumber(L, 3);
+			bool loop = LuaDLL.luaL_checkboolean(L, 4);
+			soundManager.PlayEffect(soundName, volume, loop);
 			result = 0;
 		}
 		catch (Exception e)
@@ -190,11 +190,11 @@ public class LuaFramework_SoundManagerWrap
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			// Argument 2 must be an AudioSource and argument 3 an AudioClip. A wrong type at
 			// either position raises a Lua error.
-			UnityEngine.AudioSource audioSource1 = (UnityEngine.AudioSource)ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioSource));
-			UnityEngine.AudioClip audioSource = (UnityEngine.AudioClip)ToLua.CheckObject(L, 3, typeof(UnityEngine.AudioClip));
+			UnityEngine.AudioSource audioSource = (UnityEngine.AudioSource)ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioSource));
+			UnityEngine.AudioClip clip = (UnityEngine.AudioClip)ToLua.CheckObject(L, 3, typeof(UnityEngine.AudioClip));
 			float volume = (float)LuaDLL.luaL_checknumber(L, 4);
-			float num = (float)LuaDLL.luaL_checknumber(L, 5);
-			soundManager.AudioCrossFadeIn(audioSource1, audioSource, volume, num);
+			float time = (float)LuaDLL.luaL_checknumber(L, 5);
+			soundManager.AudioCrossFadeIn(audioSource, clip, volume, time);
 			result = 0;
 		}
 		catch (Exception e)
@@ -272,8 +272,8 @@ public class LuaFramework_SoundManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			// The value is passed through unchanged, with no range clamp applied here.
-			float __volume = (float)LuaDLL.luaL_checknumber(L, 2);
-			soundManager.backgroundMusicVolume(__volume);
+			float volume = (float)LuaDLL.luaL_checknumber(L, 2);
+			soundManager.backgroundMusicVolume(volume);
 			result = 0;
 		}
 		catch (Exception e)

@@ -9,12 +9,12 @@ public class TencentMobileGaming_QAVAuthBufferWrap
 
 	public static void Register(LuaState L)
 	{
-		L.BeginClass(typeof(TencentMobileGaming.QAVAuthBuffer), typeof(object), (LuaCSFunction)null);
-		L.RegFunction("GenAuthBuffer", (LuaCSFunction)GenAuthBuffer);
-		L.RegFunction("New", (LuaCSFunction)_CreateTencentMobileGaming_QAVAuthBuffer);
-		L.RegFunction("__tostring", (LuaCSFunction)ToLua.op_ToString);
+		L.BeginClass(typeof(TencentMobileGaming.QAVAuthBuffer), typeof(object), null);
+		L.RegFunction("GenAuthBuffer", GenAuthBuffer);
+		L.RegFunction("New", _CreateTencentMobileGaming_QAVAuthBuffer);
+		L.RegFunction("__tostring", ToLua.op_ToString);
 		// The setter is null, so MyLibName is read-only from Lua.
-		L.RegVar("MyLibName", (LuaCSFunction)get_MyLibName, (LuaCSFunction)null);
+		L.RegVar("MyLibName", get_MyLibName, null);
 		L.EndClass();
 	}
 

@@ -363,14 +363,14 @@ public class TencentMobileGaming_QAVContextWrap
 			// teamID.
 			ToLua.CheckArgsCount(L, 6);
 			QAVContext qAVContext = (QAVContext)ToLua.CheckObject<QAVContext>(L, 1);
-			string text = ToLua.CheckString(L, 2);
+			string roomName = ToLua.CheckString(L, 2);
 			ITMGRoomType eRoomType = (ITMGRoomType)ToLua.CheckObject(L, 3, typeof(ITMGRoomType));
 			byte[] pAuthBuffer = ToLua.CheckByteBuffer(L, 4);
 			// bizScene and teamID are truncated to int the same way as the other numeric
 			// arguments.
 			int bizScene = (int)LuaDLL.luaL_checknumber(L, 5);
 			int teamID = (int)LuaDLL.luaL_checknumber(L, 6);
-			int num = qAVContext.EnterTeamRoom(text, eRoomType, pAuthBuffer, bizScene, teamID);
+			int num = qAVContext.EnterTeamRoom(roomName, eRoomType, pAuthBuffer, bizScene, teamID);
 			LuaDLL.lua_pushinteger(L, num);
 			result = 1;
 		}
@@ -651,12 +651,12 @@ public class TencentMobileGaming_QAVContextWrap
 				// `func` must be a delegate of exactly this event's type. Any other value fails
 				// the cast, and the catch below reports that as a Lua error. Adding the same
 				// handler twice makes it run twice.
-				QAVEnterRoomComplete value = (QAVEnterRoomComplete)((Delegate)eventObject.func);
+				QAVEnterRoomComplete value = (QAVEnterRoomComplete)eventObject.func;
 				qAVContext.OnEnterRoomCompleteEvent += value;
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				QAVEnterRoomComplete value2 = (QAVEnterRoomComplete)((Delegate)eventObject.func);
+				QAVEnterRoomComplete value2 = (QAVEnterRoomComplete)eventObject.func;
 				// Removal takes out a delegate equal to one already added. Removing one that was
 				// never added leaves the event unchanged and raises no error.
 				qAVContext.OnEnterRoomCompleteEvent -= value2;
@@ -690,12 +690,12 @@ public class TencentMobileGaming_QAVContextWrap
 			}
 			if (eventObject.op == EventOp.Add)
 			{
-				QAVExitRoomComplete value = (QAVExitRoomComplete)((Delegate)eventObject.func);
+				QAVExitRoomComplete value = (QAVExitRoomComplete)eventObject.func;
 				qAVContext.OnExitRoomCompleteEvent += value;
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				QAVExitRoomComplete value2 = (QAVExitRoomComplete)((Delegate)eventObject.func);
+				QAVExitRoomComplete value2 = (QAVExitRoomComplete)eventObject.func;
 				qAVContext.OnExitRoomCompleteEvent -= value2;
 			}
 			result = 0;
@@ -726,12 +726,12 @@ public class TencentMobileGaming_QAVContextWrap
 			}
 			if (eventObject.op == EventOp.Add)
 			{
-				QAVRoomDisconnect value = (QAVRoomDisconnect)((Delegate)eventObject.func);
+				QAVRoomDisconnect value = (QAVRoomDisconnect)eventObject.func;
 				qAVContext.OnRoomDisconnectEvent += value;
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				QAVRoomDisconnect value2 = (QAVRoomDisconnect)((Delegate)eventObject.func);
+				QAVRoomDisconnect value2 = (QAVRoomDisconnect)eventObject.func;
 				qAVContext.OnRoomDisconnectEvent -= value2;
 			}
 			result = 0;
@@ -762,12 +762,12 @@ public class TencentMobileGaming_QAVContextWrap
 			}
 			if (eventObject.op == EventOp.Add)
 			{
-				QAVEndpointsUpdateInfo value = (QAVEndpointsUpdateInfo)((Delegate)eventObject.func);
+				QAVEndpointsUpdateInfo value = (QAVEndpointsUpdateInfo)eventObject.func;
 				qAVContext.OnEndpointsUpdateInfoEvent += value;
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				QAVEndpointsUpdateInfo value2 = (QAVEndpointsUpdateInfo)((Delegate)eventObject.func);
+				QAVEndpointsUpdateInfo value2 = (QAVEndpointsUpdateInfo)eventObject.func;
 				qAVContext.OnEndpointsUpdateInfoEvent -= value2;
 			}
 			result = 0;
@@ -798,12 +798,12 @@ public class TencentMobileGaming_QAVContextWrap
 			}
 			if (eventObject.op == EventOp.Add)
 			{
-				QAVOnRoomTypeChangedEvent value = (QAVOnRoomTypeChangedEvent)((Delegate)eventObject.func);
+				QAVOnRoomTypeChangedEvent value = (QAVOnRoomTypeChangedEvent)eventObject.func;
 				qAVContext.OnRoomTypeChangedEvent += value;
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				QAVOnRoomTypeChangedEvent value2 = (QAVOnRoomTypeChangedEvent)((Delegate)eventObject.func);
+				QAVOnRoomTypeChangedEvent value2 = (QAVOnRoomTypeChangedEvent)eventObject.func;
 				qAVContext.OnRoomTypeChangedEvent -= value2;
 			}
 			result = 0;
