@@ -1198,7 +1198,6 @@ namespace LuaFramework
                         downLoadInfo.BytesReceived = (long)data.evParam[1];
                         if (downLoadInfo.BytesReceived > downLoadInfo.MaxBytesReceived)
                             downLoadInfo.MaxBytesReceived = downLoadInfo.BytesReceived;
-                        downLoadInfo = needDownloadFiles[progressFile];
                     }
                     break;
                 case "UpdateDownload":
