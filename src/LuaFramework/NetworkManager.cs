@@ -333,10 +333,7 @@ namespace LuaFramework {
             }
             // After a wrap the same ID comes back. The old callback is removed even when this send
             // has none, so a reply to it cannot reach the old one.
-            if (m_LuaFuncDict.ContainsKey(eMsgId))
-            {
-                m_LuaFuncDict.Remove(eMsgId);
-            }
+            m_LuaFuncDict.Remove(eMsgId);
             //加入回调
             if (luaFunc != null)
             {
